@@ -34,6 +34,20 @@ public abstract class GameTest : IDisposable
     protected string Screen => Host.Screen();
     protected string Output => _Out.ToString();
 
+    protected ObstacleManager Obstacles => Find<ObstacleManager>();
+    protected House[] Houses => Obstacles._Arr_Section.SelectMany(s => s._Arr_Block).SelectMany(b => b._Arr_House).ToArray();
+    protected InputManager Input => Game._UIControl._InputManager;
+    protected void StartRun() => Do("click IntroView.OnClickedBtn_Start");
+    protected void Ring() => Do("click InputManager.OnClickedBtn_Ring");
+
+    /// Puts the player on the spot and runs one frame, so the triggers there fire.
+    protected void MoveTo(Vector3 position)
+    {
+        position.y = 0;
+        Player.transform.position = position;
+        Engine.Frame();
+    }
+
     protected void Restart()
     {
         Engine.Quit();
