@@ -48,6 +48,27 @@ public abstract class GameTest : IDisposable
         Engine.Frame();
     }
 
+    protected ResultView Result => Game._UIControl._ResultView;
+
+    /// The owner that is out chasing.
+    protected Enemy Owner => Houses.Select(h => h._Enemy).First(e => e.gameObject.activeInHierarchy && e._Collider.enabled);
+
+    /// Rings the first house, lets its owner out and runs into it.
+    protected void CatchByOwner()
+    {
+        Ring();
+        Do("wait 2.6");
+        MoveTo(Owner.transform.position);
+    }
+
+    /// Plays a run from the intro to the result screen, and looks at it for a second.
+    protected void PlayToResult()
+    {
+        StartRun();
+        CatchByOwner();
+        Do("click ContinueView.OnClickedBtn_Close", "wait 1");
+    }
+
     protected void Restart()
     {
         Engine.Quit();
