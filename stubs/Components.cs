@@ -65,7 +65,7 @@ namespace UnityEngine
     /// event whose time it passes is sent to the object's scripts.
     public abstract class ClipPlayer : Behaviour
     {
-        AnimationClip _Current;
+        internal AnimationClip _Current;
         float _Time;
 
         protected void PlayClip(AnimationClip clip)
