@@ -263,7 +263,7 @@ namespace UnityEngine
         }
 
         internal static bool Serialized(FieldInfo f) =>
-            !f.Attributes.HasFlag(FieldAttributes.NotSerialized) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || f.DeclaringType.Assembly == typeof(Object).Assembly);
+            !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || f.DeclaringType.Assembly == typeof(Object).Assembly);
 
         internal static GameObject Copy(GameObject source, Dictionary<Object, Object> map)
         {
