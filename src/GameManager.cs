@@ -82,8 +82,7 @@ public class GameManager : MonoBehaviour {
 
 	public void StartGame() {
         _Int_CoinCount = 0;
-        // Coin count starts at zero, so _Int_StartCoinNum coins are spawned; GetCoin later pays
-        // out only while this count is above zero.
+        // Coin count starts at zero, so _Int_StartCoinNum coins are spawned.
         while (_Int_CoinCount < _Int_StartCoinNum){
             _ObstacleManager.SpawnCoin();
             ++_Int_CoinCount;
@@ -106,7 +105,7 @@ public class GameManager : MonoBehaviour {
 	/// <summary>
 	/// One tick per second while in Play. While the combo countdown runs, power is untouched; once
 	/// it reaches zero, power drains by one per second. From 7, power hits 3 after four ticks, and
-	/// the loop ends when power goes below 0.
+	/// below 0 the UFO comes; the loop ends with the run.
 	/// </summary>
 	IEnumerator PlayGame() {
 		while (_State != GameState.End) {
@@ -132,10 +131,8 @@ public class GameManager : MonoBehaviour {
 
 					if (_Int_Power < 0) {
 						_ObstacleManager.ShowUFO();
+						// The loop waits out the pause, so a continue resumes this same clock.
 						SetGameState(GameState.Pause);
-						// The loop exits here, so ContinueGame must start a fresh coroutine if
-						// ticking is to resume; it does not restart PlayGame itself.
-						break;
 					}
 				}
 				
@@ -248,11 +245,9 @@ public class GameManager : MonoBehaviour {
     }
 
     public void GetCoin(int value) {
-        if(_Int_CoinCount > 0) {
-            DataConrol.Instance.AddGold(value);
-            --_Int_CoinCount;
-            _UIControl.SetGoldText();
-        }
+        DataConrol.Instance.AddGold(value);
+        --_Int_CoinCount;
+        _UIControl.SetGoldText();
     }
 
 	private void Scoring() {

@@ -15,8 +15,7 @@ public class House : MonoBehaviour {
 
 	public void InitWithIndex(int Index) {
 		if (_Enemy != null) {
-			// Destroying the component leaves the old owner object under the house.
-			Destroy(_Enemy);
+			Destroy(_Enemy.gameObject);
 		}
 
 		GameObject tmpOwner = AssetLoader.Instance.GetOwnerPrefabWithIndex(Index);
