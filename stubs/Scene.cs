@@ -54,7 +54,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") =>
             _Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) { _Values[key] = value; }
-        public static void DeleteAll() { _Values.Clear(); }
 
         public static void Save()
         {

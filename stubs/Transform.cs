@@ -34,11 +34,11 @@ namespace UnityEngine
             set => localRotation = _Parent == null ? value : Quaternion.Inverse(_Parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
 
-        public Transform parent { get => _Parent; set => SetParent(value); }
+        public Transform parent => _Parent;
 
         /// Keeps the world position and rotation.
         public void SetParent(Transform p)
