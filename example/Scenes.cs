@@ -309,10 +309,12 @@ public static class Scenes
         var result = Add<ResultView>("ResultView", canvas, active: false);
         result._Arr_EndMotion = new EndMotion[6];
         result._Arr_EndMotion[5] = EndMotionPrefab("EndMotion_5", result.transform);
-        result._Go_Review = New("Review", result.transform);
+        result._Go_Review = New("Review", result.transform, active: false);
         result._Text_Review = Add<Text>("Text_Review", result._Go_Review.transform);
-        result._GO_Facebook = New("Facebook", result.transform);
+        result._GO_Facebook = New("Facebook", result.transform, active: false);
         result._Text_Facebook = Add<Text>("Text_Facebook", result._GO_Facebook.transform);
+        result._Go_GatchaFrame = New("Go_GatchaFrame", result.transform);
+        result._Text_Gatcha = Add<Text>("Text_Gatcha", result._Go_GatchaFrame.transform);
         Fill(result);
         result._Int_MinADCoin = 10;
         result._Int_MaxADCoin = 30;

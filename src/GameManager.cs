@@ -55,6 +55,9 @@ public class GameManager : MonoBehaviour {
 
 		_UIControl.InitWithIndex(_Player._Int_Index);
 
+        // A quick restart would otherwise leave the last run's clock running beside the next one.
+        StopAllCoroutines();
+
         // Every per-run counter is reset here because RestartGame calls InitGame again on the same
         // manager.
         _Int_Power = _Int_MaxPower;
@@ -99,7 +102,7 @@ public class GameManager : MonoBehaviour {
 		StartCoroutine(PlayGame());
 
         // Check first ring achievement
-        SocialControl.AchievementComplete("ACHIEVEMENT_ID_FIRST_RING");
+        SocialControl.AchievementComplete(GPG_RDD.achievement_my_first_run);
 	}
 
 	/// <summary>
@@ -111,8 +114,10 @@ public class GameManager : MonoBehaviour {
 		while (_State != GameState.End) {
 			if(_State == GameState.Play) {
 				// Time is only counted during Play; Pause and Ready fall through to a per-frame
-				// wait, so paused time is never added.
+				// wait, and a second that ends outside Play is dropped, so paused time is never added.
 				yield return new WaitForSeconds(1f);
+				if (_State != GameState.Play)
+					continue;
 
                 ++_Int_Time;
                 DifLevelUp();
@@ -171,19 +176,19 @@ public class GameManager : MonoBehaviour {
             // These cases match the index passed to GameOver: 3 comes from the helicopter trigger;
             // any other value unlocks nothing.
             case 0:
-                SocialControl.AchievementComplete("ACHIEVEMENT_ID_DIE_WITH_CAT");
+                SocialControl.AchievementComplete(GPG_RDD.achievement_home);
                 break;
             case 1:
-                SocialControl.AchievementComplete("ACHIEVEMENT_ID_DIE_WITH_BALL");
+                SocialControl.AchievementComplete(GPG_RDD.achievement_police);
                 break;
             case 2:
-                SocialControl.AchievementComplete("ACHIEVEMENT_ID_DIE_WITH_GHOST");
+                SocialControl.AchievementComplete(GPG_RDD.achievement_police_car);
                 break;
             case 3:
-                SocialControl.AchievementComplete("ACHIEVEMENT_ID_DIE_WITH_HELICOPTER");
+                SocialControl.AchievementComplete(GPG_RDD.achievement_helicopter);
                 break;
             case 4:
-                SocialControl.AchievementComplete("ACHIEVEMENT_ID_DIE_WITH_TIMEOVER");
+                SocialControl.AchievementComplete(GPG_RDD.achievement_sniper);
                 break;
         }
 

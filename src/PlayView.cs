@@ -29,6 +29,10 @@ public class PlayView : MonoBehaviour {
 
 	void Update() {
 		_Image_Power.fillAmount = Mathf.Clamp01((float)_GameManager.GetPower() / _GameManager._Int_MaxPower);
+		// The sign shown at power 3 goes once a continue or a combo refills the power.
+		if (_GameManager.GetPower() > 3) {
+			_Go_HurryUp.SetActive(false);
+		}
 	}
 
 	public void SetScore(int score, int addScore) {

@@ -11,7 +11,9 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        /// Starts from the machine's language; a test may set it.
+        public static SystemLanguage systemLanguage =
+            System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ko" ? SystemLanguage.Korean : SystemLanguage.English;
         public static string version => "1.0";
         public static void OpenURL(string url) { Console.WriteLine("open url: " + url); }
     }

@@ -40,12 +40,12 @@ public class ResultTests : GameTest
         Assert.Contains("sound: Audio_GameOver", Output);
         Assert.Contains("ad: video\n", Output);
         Assert.Contains("sound: Audio_Alien", Output);
-        Assert.DoesNotContain("DIE_WITH", Output);
+        Assert.DoesNotContain("achievement: ", Output.Split("sound: Audio_GameOver")[1]);
         Assert.True(System.IO.File.Exists(_Prefs));
         Assert.Equal(new[] { 5 }, Enumerable.Range(0, 6).Where(i => Result._Arr_EndMotion[i]._GameObject.activeSelf));
         Restart();
         PlayToResult();
-        Assert.Contains("achievement: ACHIEVEMENT_ID_DIE_WITH_CAT", Output);
+        Assert.Contains("achievement: " + GPG_RDD.achievement_home, Output);
         Assert.Equal(new[] { 0 }, Enumerable.Range(0, 6).Where(i => Result._Arr_EndMotion[i]._GameObject.activeSelf));
     }
 
@@ -83,6 +83,7 @@ public class ResultTests : GameTest
         PlayToResult();
         Assert.Contains("Text_ADCoin: 골드 받기", Screen);
         Assert.False(Result._Go_GatchaFrame.activeSelf);
+        Assert.DoesNotContain("Text_Gatcha", Screen);
         DataConrol.Instance.AddGold(100);
         Do("click ResultView.OnClickedBtn_Restart");
         PlayToResult();
@@ -121,9 +122,10 @@ public class ResultTests : GameTest
     {
         PlayToResult();
         Assert.False(Result._Go_Review.activeSelf || Result._GO_Facebook.activeSelf);
-        Do("click ResultView.OnClickedBtn_Gift", "click ResultView.OnClickedBtn_Restart");
+        Do("click ResultView.OnClickedBtn_Gift");
+        Restart();
         PlayToResult();
-        Assert.True(Result._Go_Review.activeSelf);
+        Assert.True(Result._Go_Review.activeSelf && !Result._GO_Facebook.activeSelf);
         foreach (string button in new[] { "Review", "FaceBook" })
         {
             Do("click ResultView.OnClickedBtn_" + button);

@@ -42,7 +42,7 @@ public class RunTests : GameTest
         House first = Houses.Single(h => (h._Tr_Door.position - Player.transform.position).magnitude < 0.01f);
         Assert.True(Input._Go_RingButton.activeInHierarchy);
         Ring();
-        Assert.Contains("achievement: ACHIEVEMENT_ID_FIRST_RING", Output);
+        Assert.Contains("achievement: " + GPG_RDD.achievement_my_first_run, Output);
         Assert.Contains("Text_Score: 1", Screen);
         Assert.True(Game._UIControl._PlayView._Arr_Combo[0].activeSelf);
         Assert.False(Input._Go_RingButton.activeInHierarchy);
@@ -137,7 +137,7 @@ public class RunTests : GameTest
     [Fact]
     public void EachCatcherEndsTheRunWithItsDieIndexOnlyInPlay()
     {
-        string[] achievements = { "CAT", "BALL", "GHOST", "HELICOPTER", "TIMEOVER" };
+        string[] achievements = { GPG_RDD.achievement_home, GPG_RDD.achievement_police, GPG_RDD.achievement_police_car, GPG_RDD.achievement_helicopter, GPG_RDD.achievement_sniper };
         for (int index = 0; index < 5; index++)
         {
             ObstacleManager obstacles = Obstacles;
@@ -159,7 +159,7 @@ public class RunTests : GameTest
             MoveTo((index == 0 ? rung._Enemy : catchers[index]).transform.position);
             Assert.Equal(GameState.Pause, Game.GetGameState());
             Do("click ContinueView.OnClickedBtn_Close");
-            Assert.Contains("achievement: ACHIEVEMENT_ID_DIE_WITH_" + achievements[index], Output);
+            Assert.Contains("achievement: " + achievements[index], Output);
             Restart();
         }
     }

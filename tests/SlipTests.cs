@@ -9,8 +9,11 @@ public class SlipTests : GameTest
     {
         StartRun();
         Ring();
-        Do("wait 19", "click ContinueView.OnClickedBtn_Continue", "wait 4.5");
+        Do("wait 19", "click ContinueView.OnClickedBtn_Continue");
+        Assert.False(Game._UIControl._PlayView._Go_HurryUp.activeSelf);
+        Do("wait 4.5");
         Assert.Equal(3, Game.GetPower());
+        Assert.True(Game._UIControl._PlayView._Go_HurryUp.activeSelf);
         Do("wait 7.5");
         Assert.Contains("canvas: PlayView, ResultView", Screen);
         Assert.Equal(2, Output.Split("sound: Audio_Alien").Length);
@@ -25,6 +28,28 @@ public class SlipTests : GameTest
         int power = Game.GetPower();
         Do("wait 2");
         Assert.Equal(power - 2, Game.GetPower());
+    }
+
+    [Fact]
+    public void TheSecondACatchCutsShortIsNotCounted()
+    {
+        Game._Arr_DifLevelUpTime = new[] { 3 };
+        StartRun();
+        CatchByOwner();
+        Do("wait 1");
+        Assert.Contains("Text_DifLevel: LEVEL 0", Screen);
+    }
+
+    [Fact]
+    public void ARestartInTheSecondARunEndsKeepsASingleClock()
+    {
+        StartRun();
+        CatchByOwner();
+        Do("click ContinueView.OnClickedBtn_Close", "click ResultView.OnClickedBtn_Restart");
+        StartRun();
+        Ring();
+        Do("wait 8.5");
+        Assert.Equal(Game._Int_MaxPower - 1, Game.GetPower());
     }
 
     [Fact]
