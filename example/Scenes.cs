@@ -54,7 +54,13 @@ public static class Scenes
         }
     }
 
-    static TextAsset Language() => new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Language.xml")));
+    /// The scene's language control, on the language table that the build copies beside the program.
+    static LanguageControl Language()
+    {
+        var lang = Add<LanguageControl>("LanguageControl");
+        lang.GameAsset = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Language.xml")));
+        return lang;
+    }
 
     public static void Register()
     {
@@ -194,8 +200,7 @@ public static class Scenes
         ui._InputManager._Go_InputImage = New("InputImage", ui._InputManager.transform, active: false);
         ui._Text_Gold = Add<Text>("Gold", canvas.transform);
 
-        var lang = Add<LanguageControl>("LanguageControl");
-        lang.GameAsset = Language();
+        var lang = Language();
         ui._LanguageControl = lang;
         ui._ResultView._Lang = lang;
         var sound = Add<SoundManager>("SoundManager");
@@ -327,8 +332,7 @@ public static class Scenes
 
     static void SelectScene()
     {
-        var lang = Add<LanguageControl>("LanguageControl");
-        lang.GameAsset = Language();
+        var lang = Language();
         var purchaser = Add<Purchaser>("Purchaser");
         var canvas = New("Canvas");
         var view = Add<SelectCharacterView>("SelectCharacterView", canvas.transform);
@@ -344,8 +348,7 @@ public static class Scenes
 
     static void GatchaScene()
     {
-        var lang = Add<LanguageControl>("LanguageControl");
-        lang.GameAsset = Language();
+        var lang = Language();
         var canvas = New("Canvas");
         var gatcha = Add<GatchaManager>("GatchaManager", canvas.transform);
         gatcha._Int_Price = 100;
