@@ -17,6 +17,7 @@ public class Car : MonoBehaviour {
 	private Vector3[] _Arr_SpotPos;
 	private int _Int_SpotIndex; // 4곳의 스팟 인덱스
 	private int _Int_Index = -1; // 자동차 머테리얼 인덱스
+	private GameObject _Go_Graphic;
 
 	public void InitWithIndexAndSpotIndex(int index, int spotIndex) {
 		// Corners are built once, so later changes to _Float_SpotUnit do not move them.
@@ -32,7 +33,11 @@ public class Car : MonoBehaviour {
 		// A model is loaded only when the index changes.
 		if (_Int_Index != index) {
 			_Tr_Target = GameObject.FindGameObjectWithTag("Player").transform;
+			if (_Go_Graphic != null) {
+				Destroy(_Go_Graphic);
+			}
 			var prefab = Instantiate( AssetLoader.Instance.GetCarPrefabWithIndex(index) );
+			_Go_Graphic = prefab;
 			prefab.transform.SetParent(_Tr_Graphic);
 			prefab.transform.localPosition = Vector3.zero;
 
@@ -89,10 +94,12 @@ public class Car : MonoBehaviour {
 
 		while (GetPlayerIsInRange()) {
 			if ( _GameManager.GetGameState() == GameState.Play ) {
+				_Agent.Resume();
 				_Agent.SetDestination(_Tr_Target.position);
 				yield return new WaitForSeconds(_Float_RefreshRate);
 			} else {
-				// While not playing the agent stops, and the range is still checked every frame.
+				// While not playing the agent stops, and the range is still checked every frame;
+				// back in Play it resumes.
 				_Agent.Stop();
 				yield return null;
 			}

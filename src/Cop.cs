@@ -49,10 +49,14 @@ public class Cop : MonoBehaviour {
             
         }
         StopAllCoroutines();
-        // The model is rebuilt only when the index changes; a repeat call with the same index
-        // keeps the current graphics.
+        // The model is rebuilt only when the index changes, and the old one is destroyed; a repeat
+        // call with the same index keeps the current graphics.
         if (_Int_Index != index)
         {
+            if (_Go_Graphics != null)
+            {
+                Destroy(_Go_Graphics);
+            }
             _Go_Graphics = Instantiate(AssetLoader.Instance.GetCopPrefabWitnIndex(index));
             _Go_Graphics.transform.SetParent(_Tr_Graphics);
             _Go_Graphics.transform.localPosition = Vector3.zero;

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using System;
+using System.Globalization;
 
 /// <summary>
 /// A single persistent store that loads everything from PlayerPrefs once and writes each value back
@@ -198,12 +199,12 @@ public class DataConrol : MonoBehaviour {
     {
         // Missing timers parse to a date long past, so the first free coin, gift or continue is
         // ready at once.
-        _LastADCoin = DateTime.Parse(PlayerPrefs.GetString(_KEY_LastADCoin, "1970/01/01"));
+        _LastADCoin = DateTime.Parse(PlayerPrefs.GetString(_KEY_LastADCoin, "1970/01/01"), CultureInfo.InvariantCulture);
     }
 
     private void Load_LastGift()
     {
-        _LastGift = DateTime.Parse(PlayerPrefs.GetString(_KEY_LastGift, "1970/01/01"));
+        _LastGift = DateTime.Parse(PlayerPrefs.GetString(_KEY_LastGift, "1970/01/01"), CultureInfo.InvariantCulture);
     }
 
     private void Load_TutoFlag()
@@ -213,7 +214,7 @@ public class DataConrol : MonoBehaviour {
 
     private void Load_LastADContinue()
     {
-        _LastADContinue = DateTime.Parse(PlayerPrefs.GetString(_KEY_LASTCONTINUE, "1970/01/01"));
+        _LastADContinue = DateTime.Parse(PlayerPrefs.GetString(_KEY_LASTCONTINUE, "1970/01/01"), CultureInfo.InvariantCulture);
     }
 
     private void Load_ReviewedVersion()
@@ -276,17 +277,17 @@ public class DataConrol : MonoBehaviour {
     #region Public Save
     public void SaveLastADCoint()
     {
-        // Stored in UTC with the default culture format and read back with DateTime.Parse; the two
-        // must use the same format.
+        // Stored in UTC with the invariant culture's format and read back with it, so a change of
+        // the device's language or region does not change the format.
         _LastADCoin = System.DateTime.UtcNow;
-        PlayerPrefs.SetString(_KEY_LastADCoin, _LastADCoin.ToString());
+        PlayerPrefs.SetString(_KEY_LastADCoin, _LastADCoin.ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
     }
 
     public void SaveLastGift()
     {
         _LastGift = System.DateTime.UtcNow;
-        PlayerPrefs.SetString(_KEY_LastGift, _LastGift.ToString());
+        PlayerPrefs.SetString(_KEY_LastGift, _LastGift.ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
     }
 
@@ -299,7 +300,7 @@ public class DataConrol : MonoBehaviour {
     public void SaveLastADContinue()
     {
         _LastADContinue = System.DateTime.UtcNow;
-        PlayerPrefs.SetString(_KEY_LASTCONTINUE, _LastADContinue.ToString());
+        PlayerPrefs.SetString(_KEY_LASTCONTINUE, _LastADContinue.ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
     }
 

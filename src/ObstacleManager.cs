@@ -138,9 +138,9 @@ public class ObstacleManager : MonoBehaviour
 
     private void InitHelicopter(int index)
     {
-        // A new helicopter is made only when the index changes; either way it is reset to the
-        // origin and hidden.
-        if (_Int_LastIndex != index)
+        // A new helicopter is made only when the index changes or none exists; either way it is
+        // reset to the origin and hidden.
+        if (_Int_LastIndex != index || _Helicopter == null)
         {
             if (_Helicopter != null)
             {

@@ -45,7 +45,7 @@ public class Player : MonoBehaviour
         // The player stands on the ground plane at y = 0, level with the door.
         spawnPos.y = 0;
         transform.position = spawnPos;
-        transform.rotation = new Quaternion(0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
 
         _TargetHouse = firstHouse;
 

@@ -121,7 +121,7 @@ public class ResultView : MonoBehaviour {
             {
                 if (_Arr_EndMotion[i] != null)
                 {
-                    Destroy(_Arr_EndMotion[i]);
+                    Destroy(_Arr_EndMotion[i].gameObject);
                 }
 
                 _Arr_EndMotion[i] = Instantiate(AssetLoader.Instance.GetEndMotionPrefabWithIndexAndThemaIndex(i, _Int_LastThemaIndex)).GetComponent<EndMotion>();
@@ -222,7 +222,7 @@ public class ResultView : MonoBehaviour {
             _Go_EndCharacter.transform.SetParent(tr);
             _Go_EndCharacter.transform.localPosition = Vector3.zero;
             _Go_EndCharacter.transform.localScale = Vector3.one;
-            _Go_EndCharacter.transform.localRotation = new Quaternion(0, 0, 0, 0);
+            _Go_EndCharacter.transform.localRotation = Quaternion.identity;
 
             _Go_EndCharacter.SetActive(true);
         }

@@ -85,11 +85,11 @@ public class SelectCharacterView : MonoBehaviour {
 
     void InitWithCurrentIndex()
     {
-        // Only characters within ceil(pool/2) of the current one are placed and shown. For
-        // example, a pool of 8 gives ±4.
+        // Only as many characters as there are slots, from ceil(pool/2) before the current one, are
+        // placed and shown, one per slot. For example, a pool of 8 gives -4 to +3.
         int countSide = Mathf.CeilToInt(_Arr_SlotRtr.Length/2f);
         int minIndex = _Int_CurrentIndex - countSide;
-        int maxIndex = _Int_CurrentIndex + countSide;
+        int maxIndex = minIndex + _Arr_SlotRtr.Length - 1;
         int pnIndex;
 
         float offsetX = _Float_ScreenWidth / 2;

@@ -198,11 +198,15 @@ namespace UnityEngine
         {
             _Destination = target;
             _HasPath = true;
-            _Stopped = false;
             return true;
         }
 
+        /// A stopped agent stays stopped until Resume, or until it is deactivated.
         public void Stop() { _Stopped = true; }
+
+        public void Resume() { _Stopped = false; }
+
+        internal override void OnDeactivate() { _Stopped = false; }
 
         internal void Move()
         {

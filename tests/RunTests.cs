@@ -132,6 +132,13 @@ public class RunTests : GameTest
         Do("wait 0.3");
         Assert.Contains("sound: Audio_Car", Output);
         Assert.Equal(GameState.Play, Game.GetGameState());
+        // A catch pauses the chase; after the continue the car chases again.
+        Do("wait 3");
+        Assert.Equal(GameState.Pause, Game.GetGameState());
+        Do("click ContinueView.OnClickedBtn_Continue");
+        Vector3 chasing = car.transform.position;
+        Do("wait 0.5");
+        Assert.True((car.transform.position - chasing).magnitude > 0.5f);
     }
 
     [Fact]
@@ -179,13 +186,14 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void TheCameraFollowsThePlayerOnTheGround()
+    public void TheCameraFollowsThePlayerOnTheGroundAtItsOffset()
     {
+        Find<ChasingCamera>()._Vec3_OffSet = new Vector3(0, 30, -6);
         StartRun();
         Ring();
         Do("click InputManager.OnPointerDown_Left", "wait 3");
         Vector3 camera = Find<ChasingCamera>().transform.position, player = Player.transform.position;
         Assert.Equal(30, camera.y);
-        Assert.InRange(new Vector3(camera.x - player.x, 0, camera.z - player.z).magnitude, 0, 1.5f);
+        Assert.InRange(new Vector3(camera.x - player.x, 0, camera.z - player.z + 6).magnitude, 0, 1.5f);
     }
 }

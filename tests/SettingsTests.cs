@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -91,8 +92,10 @@ public class SettingsTests : GameTest
     }
 
     [Fact]
-    public void ProgressIsThereAfterTheProgramStartsAnew()
+    public void ProgressIsThereAfterTheProgramStartsAnewInAnotherRegion()
     {
+        CultureInfo region = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         DataConrol data = DataConrol.Instance;
         data.AddGold(150);
         data.SetOnCharacterIndex(3);
@@ -105,7 +108,8 @@ public class SettingsTests : GameTest
         data.SaveReviewedVersion();
         data.SaveFaceBook();
         PlayToResult();
-        Restart();
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
+        try { Restart(); } finally { CultureInfo.CurrentCulture = region; }
         data = DataConrol.Instance;
         Assert.Equal((150, 1, true, 3, 1), (data.GetGold(), data.GetBestScore(), data.GetChracterIsOwnedWithIndex(3), data.GetLastCharacterIndex(), data.GetLanguageIndex()));
         Assert.Equal((false, false, true, "1.0", true), (data.GetSoundFlag(), data.GetAlarmFlag(), data.GetTutoFlag(), data.GetReviewedVersion(), data.GetFaceBookFlag()));
