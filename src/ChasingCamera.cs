@@ -42,9 +42,9 @@ public class ChasingCamera : MonoBehaviour {
         // The blend factor is speed plus deltaTime, not a product; with speed 0.1 and a 60 fps
         // frame it is about 0.117, and Lerp clamps anything above 1. The camera eases toward the
         // player plus the offset.
-        Vector3 overlaped = Vector3.Lerp(transform.position, _Tr_Target.position + _Vec3_OffSet, _Float_Speed + Time.deltaTime);
+        Vector3 blended = Vector3.Lerp(transform.position, _Tr_Target.position + _Vec3_OffSet, _Float_Speed + Time.deltaTime);
 
         Vector3 temp = transform.position;
-        transform.position = new Vector3(overlaped.x, temp.y, overlaped.z);
+        transform.position = new Vector3(blended.x, temp.y, blended.z);
     }
 }

@@ -18,16 +18,16 @@ public class House : MonoBehaviour {
 			Destroy(_Enemy.gameObject);
 		}
 
-		GameObject tmpOwner = AssetLoader.Instance.GetOwnerPrefabWithIndex(Index);
+		GameObject ownerPrefab = AssetLoader.Instance.GetOwnerPrefabWithIndex(Index);
 
-		if (tmpOwner == null) {
+		if (ownerPrefab == null) {
 			Debug.Log("Owner Load Error");
 		} else {
-			GameObject o = Instantiate(tmpOwner);
-			o.name = "Owner";
-			o.transform.SetParent(this.transform);
+			GameObject owner = Instantiate(ownerPrefab);
+			owner.name = "Owner";
+			owner.transform.SetParent(this.transform);
 
-			_Enemy = o.GetComponent<Enemy>();
+			_Enemy = owner.GetComponent<Enemy>();
 			_Enemy.transform.SetParent(this.transform);
 			_Enemy.InitWithHouse(this);
 		}

@@ -6,7 +6,7 @@ public class LanguageControl : MonoBehaviour
     {
     public TextAsset GameAsset; // select the xml in inspector
     int index_Language;
-    Dictionary<string, string> obj;
+    Dictionary<string, string> langTexts;
     List<Dictionary<string, string>> allLangList = new List<Dictionary<string, string>>();
     void Awake()
     {
@@ -29,7 +29,7 @@ public class LanguageControl : MonoBehaviour
          
         // A new dictionary per lang element; list position follows the element order in the XML,
         // which the language index reads as a position.
-        obj = new Dictionary<string, string>();
+        langTexts = new Dictionary<string, string>();
         for (int j = 0; j < pList.Count; j++)
         {
             if (pList[j].Name == "object")
@@ -37,10 +37,10 @@ public class LanguageControl : MonoBehaviour
                 
                 // A duplicate name within one lang throws, and so does an object element without a
                 // name attribute.
-                obj.Add(pList[j].Attributes["name"].Value, pList[j].InnerText);
+                langTexts.Add(pList[j].Attributes["name"].Value, pList[j].InnerText);
             }
         }
-            allLangList.Add(obj);
+            allLangList.Add(langTexts);
 
         }
        
@@ -68,13 +68,13 @@ public class LanguageControl : MonoBehaviour
         }
        
         XmlNodeList pList = nodelist[index_Language].ChildNodes;
-        obj = new Dictionary<string, string>();
+        langTexts = new Dictionary<string, string>();
         for (int j = 0; j < pList.Count; j++)
         {
             if (pList[j].Name == "object")
             {
              
-                obj.Add(pList[j].Attributes["name"].Value, pList[j].InnerText);
+                langTexts.Add(pList[j].Attributes["name"].Value, pList[j].InnerText);
             }
         }
 
@@ -87,10 +87,10 @@ public class LanguageControl : MonoBehaviour
 
         // Reads allLangList, not the dictionary built by GetCurrentLanguage; the stored index must
         // be within the list built in Awake.
-        obj = allLangList[DataConrol.Instance.GetLanguageIndex()];
+        langTexts = allLangList[DataConrol.Instance.GetLanguageIndex()];
         string _value = string.Empty;
 
-        obj.TryGetValue(_key, out _value);
+        langTexts.TryGetValue(_key, out _value);
         // Missing keys come back as an empty string rather than null.
         if (_value == null)
         {

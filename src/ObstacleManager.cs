@@ -51,25 +51,25 @@ public class ObstacleManager : MonoBehaviour
     /// Each level from 1 to 5 shows one obstacle group, and level 5 shows both aim and snipers.
     /// Other values show nothing.
     /// </summary>
-    public void InitWithDifLevel(int defLevel)
+    public void InitWithDifLevel(int difLevel)
     {
-        if (defLevel == 1)
+        if (difLevel == 1)
         {
             ShowCops();
         }
-        else if (defLevel == 2)
+        else if (difLevel == 2)
         {
             ShowBarricade();
         }
-        else if (defLevel == 3)
+        else if (difLevel == 3)
         {
             ShowCars();
         }
-        else if (defLevel == 4)
+        else if (difLevel == 4)
         {
             ShowHelicopter();
         }
-        else if (defLevel == 5)
+        else if (difLevel == 5)
         {
             ShowAim();
             ShowSnipers();
@@ -127,12 +127,12 @@ public class ObstacleManager : MonoBehaviour
     {
         // The start spot is 0 to 3, and each car steps by 2 mod 4. For example, a start of 1 gives
         // spots 1, 3, 1, 3.
-        int playerSpot = Random.Range(0, 4);
+        int spotIndex = Random.Range(0, 4);
 
         for (int i = 0; i < _Arr_Cars.Length; i++)
         {
-            _Arr_Cars[i].InitWithIndexAndSpotIndex(index, playerSpot);
-            playerSpot = (playerSpot + 2) % 4;
+            _Arr_Cars[i].InitWithIndexAndSpotIndex(index, spotIndex);
+            spotIndex = (spotIndex + 2) % 4;
         }
     }
 

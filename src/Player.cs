@@ -89,11 +89,11 @@ public class Player : MonoBehaviour
             {
                 power = (_Float_RotateSpeed);
             }
-            Quaternion tempRotateAmount = transform.rotation;
-            Vector3 tempEulerAngles = tempRotateAmount.eulerAngles;
-            tempEulerAngles.y += power * Time.deltaTime;
-            tempRotateAmount.eulerAngles = tempEulerAngles;
-            transform.rotation = tempRotateAmount;
+            Quaternion rotation = transform.rotation;
+            Vector3 eulerAngles = rotation.eulerAngles;
+            eulerAngles.y += power * Time.deltaTime;
+            rotation.eulerAngles = eulerAngles;
+            transform.rotation = rotation;
         }
     }
 

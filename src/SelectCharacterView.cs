@@ -90,7 +90,7 @@ public class SelectCharacterView : MonoBehaviour {
         int countSide = Mathf.CeilToInt(_Arr_SlotRtr.Length/2f);
         int minIndex = _Int_CurrentIndex - countSide;
         int maxIndex = minIndex + _Arr_SlotRtr.Length - 1;
-        int pnIndex;
+        int slotIndex;
 
         float offsetX = _Float_ScreenWidth / 2;
         for(int i = 0; i < _Arr_Characters.Length; i++)
@@ -102,15 +102,15 @@ public class SelectCharacterView : MonoBehaviour {
                     break;
                 }
 
-                pnIndex = (i % _Arr_SlotRtr.Length);
+                slotIndex = (i % _Arr_SlotRtr.Length);
                 if (i == _Int_CurrentIndex)
                 {
                     // The current slot is pulled to z −100 so it draws in front.
-                    _Arr_SlotRtr[pnIndex].anchoredPosition3D = new Vector3(offsetX + _Float_SlotSize * i, 0, -100);
+                    _Arr_SlotRtr[slotIndex].anchoredPosition3D = new Vector3(offsetX + _Float_SlotSize * i, 0, -100);
                 }
                 else
                 {
-                    _Arr_SlotRtr[pnIndex].anchoredPosition3D = new Vector3(offsetX + _Float_SlotSize * i, 0, 0);
+                    _Arr_SlotRtr[slotIndex].anchoredPosition3D = new Vector3(offsetX + _Float_SlotSize * i, 0, 0);
                 }
 
                 _Arr_Characters[i].SetActive(true);

@@ -103,9 +103,9 @@ public class UIControl : MonoBehaviour {
         _PlayView.SetScore(score, addScore);
     }
 
-    public void SetDifLevel(int defLevel)
+    public void SetDifLevel(int difLevel)
     {
-        _PlayView.SetDifLevel(defLevel);
+        _PlayView.SetDifLevel(difLevel);
     }
 
 	public void OnClickedBtn_Setting()
