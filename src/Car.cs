@@ -36,10 +36,9 @@ public class Car : MonoBehaviour {
 			if (_Go_Graphic != null) {
 				Destroy(_Go_Graphic);
 			}
-			var prefab = Instantiate( AssetLoader.Instance.GetCarPrefabWithIndex(index) );
-			_Go_Graphic = prefab;
-			prefab.transform.SetParent(_Tr_Graphic);
-			prefab.transform.localPosition = Vector3.zero;
+			_Go_Graphic = Instantiate( AssetLoader.Instance.GetCarPrefabWithIndex(index) );
+			_Go_Graphic.transform.SetParent(_Tr_Graphic);
+			_Go_Graphic.transform.localPosition = Vector3.zero;
 
 			_Int_Index = index;
 		}

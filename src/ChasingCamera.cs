@@ -44,7 +44,6 @@ public class ChasingCamera : MonoBehaviour {
         // player plus the offset.
         Vector3 blended = Vector3.Lerp(transform.position, _Tr_Target.position + _Vec3_OffSet, _Float_Speed + Time.deltaTime);
 
-        Vector3 temp = transform.position;
-        transform.position = new Vector3(blended.x, temp.y, blended.z);
+        transform.position = new Vector3(blended.x, transform.position.y, blended.z);
     }
 }

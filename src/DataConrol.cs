@@ -262,14 +262,12 @@ public class DataConrol : MonoBehaviour {
 
     private void SaveSoundFlag()
     {
-        int intValue = (_Bool_SoundFlag == true) ? 1 : 0;
-        PlayerPrefs.SetInt(_KEY_Sound, intValue);
+        PlayerPrefs.SetInt(_KEY_Sound, _Bool_SoundFlag ? 1 : 0);
     }
 
     private void SaveAlarmFlag()
     {
-        int intValue = (_Bool_AlarmFlag == true) ? 1 : 0;
-        PlayerPrefs.SetInt(_KEY_Alarm, intValue);
+        PlayerPrefs.SetInt(_KEY_Alarm, _Bool_AlarmFlag ? 1 : 0);
     }
 
     #endregion

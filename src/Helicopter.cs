@@ -37,7 +37,7 @@ public class Helicopter : MonoBehaviour {
     }
 
 	IEnumerator Roaming() {
-        Vector3 direction = new Vector3(0, 0, 1);
+        Vector3 direction = Vector3.forward;
 		while (true) {
 			_Int_CurrentPath = (_Int_CurrentPath +1)% _Int_NumOfPath;
 			Vector3 des = GetPosWithIndex(_Int_CurrentPath);

@@ -148,9 +148,7 @@ public class SettingView : MonoBehaviour {
 	public void OnClickedBtn_Notice()
 	{
 		_GameManager._SoundManager.Play_Button ();
-		bool flag = DataConrol.Instance.GetAlarmFlag ();
-		flag = !flag;
-		DataConrol.Instance.SetAlarmFlag (flag);
+		DataConrol.Instance.SetAlarmFlag (!DataConrol.Instance.GetAlarmFlag ());
 		InitAlarmIcon ();
 	}
 
